@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AndroidBackButton : MonoBehaviour 
+{
+	private static Dictionary<String,int> bt;
+
+	private void Update () 
+	{
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			String sn = Application.loadedLevelName;
+			// On "Test1" back toggles pause; any other scene besides MainMenu returns to MainMenu.
+			switch (sn)
+			{
+				case "MainMenu":
+					MainMenuSceneLogic mainMenuSceneLogic = GameObject.Find("MainMenuSceneLogic").GetComponent<MainMenuSceneLogic>();
+					// Back closes the exit prompt if it is open, otherwise opens it.
+					if (mainMenuSceneLogic.ExitMessage.activeSelf)
+						mainMenuSceneLogic.CloseExitMessage();
+					else
+						mainMenuSceneLogic.ShowExitMessage();
+					break;
+				case "Test1":
+					if (LevelManager.SINGLETON.PauseWindow.activeSelf)
+						LevelManager.SINGLETON.Resume();
+					else
+						LevelManager.SINGLETON.Pause();
+					break;
+				default:
+					EMSceneServer.SINGLETON.GoToScene("MainMenu",false);
+					break;
+			}
+		}
+	}	
+}

@@ -99,8 +99,6 @@ public class GameOverGUIController : MonoBehaviour
 
     public void SendScoreToGamedonia()
     {
-        // Trimmed text is checked and sent here, but the coroutine login path sends the untrimmed
-        // label text.
         if (!IsAValidName(_nameField.GetComponent<UILabel>().text.Trim()))
         {
             ShowInvalidNameWindow();
@@ -146,7 +144,7 @@ public class GameOverGUIController : MonoBehaviour
 
         if (GamedoniaScoreController.SINGLETON.UserLogged)
         {
-            GamedoniaScoreController.SINGLETON.SendScoreToGamedoniaCloud(_nameField.GetComponent<UILabel>().text, LevelManager.SINGLETON.PlayerScore);
+            GamedoniaScoreController.SINGLETON.SendScoreToGamedoniaCloud(_nameField.GetComponent<UILabel>().text.Trim(), LevelManager.SINGLETON.PlayerScore);
         }
         else
         {

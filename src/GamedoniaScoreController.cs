@@ -260,6 +260,44 @@ public class GamedoniaScoreController : MonoBehaviour
 	{
 		GetScoresFromCloud(Page * 10);
 	}
+	
+	/// <summary>
+	/// Finds this user's entry, then counts the entries with a higher score: that count is the
+	/// position reported, so the best score is position 0.
+	/// </summary>
+	public	void	GetMyScorePosition()
+	{
+		GamedoniaData.Search("ScoreBoard", "{'UserDeviceID':'"+GamedoniaUsers.me._id+"'}",
+								(success, data) =>
+									{
+										if (!success)
+										{
+											ExecuteMyScoreDataInfoEvent(0, Constants.GamedoniaScoresEvent.RecieveMyScoreDataFail);
+										}
+										else if (data == null || data.Count == 0)
+										{
+											ExecuteMyScoreDataInfoEvent(0, Constants.GamedoniaScoresEvent.RecieveMyScoreDataEmkpty);
+										}
+										else
+										{
+											string	tempQuery	= "{'UserSpecificScore':{'$gt':"+((Dictionary<string, object>)data[0])["UserSpecificScore"]+"}}";
+											GamedoniaData.Search("ScoreBoard", tempQuery,
+																	(countSuccess, higher) =>
+																		{
+																			if (countSuccess)
+																			{
+																				ExecuteMyScoreDataInfoEvent(higher == null ? 0 : higher.Count, Constants.GamedoniaScoresEvent.RecieveMyScoreDataSuccesfull);
+																			}
+																			else
+																			{
+																				ExecuteMyScoreDataInfoEvent(0, Constants.GamedoniaScoresEvent.RecieveMyScoreDataFail);
+																			}
+																		}
+											);
+										}
+									}
+		);
+	}
 	#endregion
 	
 	#region Events Handdler

@@ -35,12 +35,23 @@ namespace Profiles{
 
 		public void FillProfileInformation() 
 		{
-
+			_userName = PlayerPrefs.GetString("UserName");
+			_userScore = PlayerPrefs.GetInt("UserScore");
+			_tutorialSteps.Clear();
+			for (int i = 0; i < Constants.TutorialInfo.TutorialStepsCount; i++) 
+			{
+				_tutorialSteps.Add(PlayerPrefs.GetInt("TutorialStep" + i) == 1);
+			}
 		}
 
 		public void PropagateProfileInformation()
 		{
-			
+			PlayerPrefs.SetString("UserName", _userName);
+			PlayerPrefs.SetInt("UserScore", _userScore);
+			for (int i = 0; i < _tutorialSteps.Count; i++) 
+			{
+				PlayerPrefs.SetInt("TutorialStep" + i, _tutorialSteps[i] ? 1 : 0);
+			}
 		}
 
 		public void ResetProfileInfomation()

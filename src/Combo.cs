@@ -115,7 +115,7 @@ public class Combo : IDisposable
             LevelManager.SINGLETON.ShowScoreMessage(48, _score.ToString(),
                 _minHeight, 100, .5f, Constants.SideType.Center, true);
             CubesController.SINGLETON.AddCube(CubeSpawner.SINGLETON.AddCube(GetEvolvedType(), _minHeight), null, _auxCube);
-            _cubes.Clear();
+            Clear();
         }
     }
 
@@ -189,6 +189,8 @@ public class Combo : IDisposable
     public void Clear()
     {
         _cubes.Clear();
+        _wildcards = 0;
+        _wildcardChain = 0;
     }
 
     public bool Contains(Cube cube)

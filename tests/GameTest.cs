@@ -65,6 +65,12 @@ namespace Tests
 			return cube;
 		}
 
+		protected static void DropAll(params CubeTypes[] types)
+		{
+			foreach (CubeTypes type in types) Drop(type);
+			Run("wait 1.5");
+		}
+
 		protected static void Throw(Cube cube, SideType side)
 		{
 			Commands.Drag(OnScreen(cube), OnScreen(cube) + new Vector2(side == SideType.Left ? -100 : 100, 0));
@@ -73,7 +79,8 @@ namespace Tests
 		/// <summary>Ends a round with that score, as a fallen stack does.</summary>
 		protected static void EndRound(int score)
 		{
-			Run("click UI/Play");
+			EMSceneServer.SINGLETON.GoToScene("Test1", false);
+			Run("frames 1");
 			LevelManager.SINGLETON.PlayerScore = score;
 			EMSceneServer.SINGLETON.GoToScene("GameOver", false);
 			Run("frames 2");

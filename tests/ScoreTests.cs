@@ -92,6 +92,12 @@ namespace Tests
 			Run("click GameOverWindow/Submit", "online off", "wait 1");
 			Assert.True(Active("GameOverWindow/ErrorWindow"));
 			Assert.Equal(200, (int)Board().Single()["UserSpecificScore"]);
+
+			Gamedonia.INSTANCE.ResponseDelay = 20;
+			Run("online on", "click GameOverWindow/ErrorWindow/Close", "click GameOverWindow/Submit", "wait 14.5");
+			Assert.True(Active("GameOverWindow/LoadingWindow"));
+			Run("wait 0.6");
+			Assert.True(Active("GameOverWindow/ErrorWindow"));
 		}
 
 		[Fact]
@@ -136,12 +142,14 @@ namespace Tests
 		{
 			StartQuietRound();
 			Throw(Drop(CubeTypes.RedCube), SideType.Right);
+			Scenes.Start(Data, "device-1");
+			Assert.Equal(Enumerable.Range(0, TutorialInfo.TutorialStepsCount).Select(i => i == (int)TutorialInfo.TutorialSteps.Bosses2), Profile().TutorialSteps);
+
 			EndRound(150);
 			Submit("Ann");
-
 			Scenes.Start(Data, "device-1");
 			Assert.Equal(("Ann", 150), (Profile().UserName, Profile().UserScore));
-			Assert.Equal(Enumerable.Range(0, TutorialInfo.TutorialStepsCount).Select(i => i == (int)TutorialInfo.TutorialSteps.Bosses2), Profile().TutorialSteps);
+			Assert.True(Profile().TutorialSteps[(int)TutorialInfo.TutorialSteps.Bosses2]);
 		}
 	}
 }

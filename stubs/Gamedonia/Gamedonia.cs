@@ -102,7 +102,7 @@ public static class GamedoniaData
 		Search(collection, query, 0, null, 0, callback);
 	}
 
-	// query: {'Field': value | {'$gt': n, ...}}; sort: {'Field': 1 | -1}; limit <= 0 = no limit.
+	// query: {'Field': value | {'$gt': n}}; sort: {'Field': 1 | -1}; limit <= 0 = no limit.
 	// Answers null (with success) when the page is empty.
 	public static void Search(string collection, string query, int limit, string sort, int skip, Action<bool, IList> callback)
 	{
@@ -170,14 +170,9 @@ public static class GamedoniaData
 				if (have == null || !Same(have, p.Value)) return false;
 				continue;
 			}
+			// Only the greater-than operator: the game asks for nothing else.
 			foreach (JProperty op in ops.Properties())
-			{
-				if (op.Name == "$ne") { if (have != null && Same(have, op.Value)) return false; continue; }
-				if (!IsNumber(have) || !IsNumber(op.Value)) return false;
-				double a = (double)have, b = (double)op.Value;
-				bool ok = op.Name == "$gt" ? a > b : op.Name == "$gte" ? a >= b : op.Name == "$lt" ? a < b : op.Name == "$lte" && a <= b;
-				if (!ok) return false;
-			}
+				if (op.Name != "$gt" || !IsNumber(have) || !IsNumber(op.Value) || (double)have <= (double)op.Value) return false;
 		}
 		return true;
 	}
@@ -201,13 +196,12 @@ public static class GamedoniaData
 		return t == null ? null : t.Type == JTokenType.String ? (string)t : t.ToString(Formatting.None);
 	}
 
-	// JSON to plain .NET values: Dictionary<string, object>, List<object>, long, double, string, bool.
+	// JSON to plain .NET values: Dictionary<string, object>, long, double, string, bool.
 	private static object Plain(JToken t)
 	{
 		switch (t.Type)
 		{
 			case JTokenType.Object: return ((JObject)t).Properties().ToDictionary(p => p.Name, p => Plain(p.Value));
-			case JTokenType.Array: return t.Select(Plain).ToList();
 			case JTokenType.Integer: return (long)t;
 			case JTokenType.Float: return (double)t;
 			default: return ((JValue)t).Value;

@@ -187,6 +187,7 @@ namespace Host
 				Label("Position", manager.Rows[i], -2, 0);
 				Label("Name", manager.Rows[i], 0, 0);
 				Label("Score", manager.Rows[i], 2, 0);
+				manager.Rows[i].gameObject.SetActive(false);
 			}
 			manager.LoadingWindow = Obj("LoadingWindow", managerObject.transform);
 			manager.LoadingWindow.AddComponent<ScoreBoardsLoadingWindowController>();

@@ -77,7 +77,8 @@ namespace Host
 		{
 			GameObject target = GameObject.Find(path);
 			UILabel label = target == null ? null : target.GetComponent<UILabel>();
-			if (label == null || (target.GetComponent<Collider2D>() != null && !target.GetComponent<Collider2D>().enabled)) { Fail("no active field " + path); return; }
+			Collider2D field = label == null ? null : label.collider2D;
+			if (label == null || (field != null && !field.enabled)) { Fail("no active field " + path); return; }
 			label.text = text;
 			Player.Step();
 		}

@@ -296,10 +296,10 @@ namespace Host
 			return dialog;
 		}
 
-		static FXPlayer Fx(GameObject go, params string[] clips)
+		static void Fx(GameObject go, params string[] clips)
 		{
 			foreach (string clip in clips) go.AddComponent<AudioSource>().clip = new AudioClip(clip);
-			return go.AddComponent<FXPlayer>();
+			go.AddComponent<FXPlayer>();
 		}
 
 		/// <summary>The help window with its paginator (next, back) and a close button; it hides itself at start.</summary>

@@ -85,6 +85,7 @@ public class Boss : MonoBehaviour
 	{
 		_side                                           = side;
 		InitLifePoints                                  = _initLifePoints;
+		_life                                           = _initLifePoints;
 		_invincibleTime                                 = 0;
 		
 		Vector3 aux                                     = transform.localScale;

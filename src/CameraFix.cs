@@ -15,9 +15,8 @@ public class CameraFix : MonoBehaviour
 		if (Cam == null)
 			return;
 		
-		// Size follows the aspect ratio, e.g. Factor 5 on 1080x1920 gives 5/1080*1920 ≈ 8.9; Cam
-		// is only checked for null.
-		Camera.main.orthographicSize = (Factor / Screen.width) * Screen.height;
+		// Size follows the aspect ratio, e.g. Factor 5 on 1080x1920 gives 5/1080*1920 ≈ 8.9.
+		Cam.orthographicSize = (Factor / Screen.width) * Screen.height;
 	}
 
 }

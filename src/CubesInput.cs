@@ -35,7 +35,7 @@ public class CubesInput : MonoBehaviour
         }
     }
 
-    void Start()
+    void OnEnable()
     {
         EMInputServer.SINGLETON.RegisterContact(CheckInput);
     }

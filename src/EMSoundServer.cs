@@ -141,13 +141,12 @@ public class EMSoundServer : MonoBehaviour {
 		float vol = _source.volume;
 		float iterator = 0;
 		
-		// Starts or resumes the source so a fade-in is audible; a paused source keeps its
-		// position.
-		if (!_source.isPlaying) {
-			_source.Play();
-		}
-		
 		do {
+			// Starts or resumes the source on each step so a fade-in is audible, also after an
+			// older fade that ended meanwhile paused it; a paused source keeps its position.
+			if (!_source.isPlaying) {
+				_source.Play();
+			}
 			iterator = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup - startTime)/(time - startTime));			
 			_source.volume = vol + (volume - vol) * iterator;
 			yield return null;
@@ -174,10 +173,10 @@ public class EMSoundServer : MonoBehaviour {
 		float vol = AudioListener.volume;
 		float iterator = 0;
 
-		// Unpauses first so a fade up from mute is heard.
-		AudioListener.pause = false;
-		
 		do {
+			// Unpauses on each step so a fade up from mute is heard, also after an older mute
+			// fade that ended meanwhile paused the listener.
+			AudioListener.pause = false;
 			iterator = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup-startTime)/(time - startTime));	
 			AudioListener.volume = vol + (volume - vol) * iterator;
 			yield return null;

@@ -6,6 +6,7 @@ using UnityEngine;
 public class GameOverLoadingWindowController : MonoBehaviour
 {
 	private	bool						_stop;
+	private	int							_check;		// The newest check; an older one ends once a newer one starts.
 	private	GameOverGUIController		_gameOverGUIController;
 	
 	public GameOverLoadingWindowController() {}
@@ -32,6 +33,7 @@ public class GameOverLoadingWindowController : MonoBehaviour
 	{
 		int		timeOutMaxChecks	= 30;
 		int		timeCounter			= 0;
+		int		check				= ++_check;
 										// Reset here so a fresh enable restarts the wait even
 										// after an earlier disable.
 										_stop	= false;
@@ -42,10 +44,10 @@ public class GameOverLoadingWindowController : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			timeCounter++;
 		}
-		while (!_stop && (timeCounter < timeOutMaxChecks));
+		while (!_stop && check == _check && (timeCounter < timeOutMaxChecks));
 		
-		// Disabling the window sets _stop, which suppresses the error.
-		if (!_stop)
+		// Disabling the window sets _stop, which suppresses the error, as does a newer check.
+		if (!_stop && check == _check)
 		{
 			_gameOverGUIController.ShowInternetErrorWindow();
 		}

@@ -102,8 +102,8 @@ public class GamedoniaScoreController : MonoBehaviour
 	
 	#region PostData
 	/// <summary>
-	/// Looks up this device's entry first; exactly one match means update, anything else creates a
-	/// new entry.
+	/// Looks up this device's entry first; a failed search fails the submit, a match is updated (the
+	/// first one, should there be several) and no match creates a new entry.
 	/// </summary>
 	public	void	SendScoreToGamedoniaCloud(string UserName, int NewScore)
 	{
@@ -114,7 +114,11 @@ public class GamedoniaScoreController : MonoBehaviour
 		GamedoniaData.Search("ScoreBoard", tempQuery,
 		  						(success, data) =>
 									{
-										if (success && (data != null) && (data.Count == 1))
+										if (!success)
+										{
+											ExecuteScoreSubmitEvent(Constants.GamedoniaScoresEvent.SubmitFail, UserName, NewScore);
+										}
+										else if ((data != null) && (data.Count > 0))
 										{	//el usuario ya tiene entidad
 											Dictionary<string, object>	tempDict	= null;
 											tempDict		= (Dictionary<string, object>)data[0];
@@ -208,8 +212,8 @@ public class GamedoniaScoreController : MonoBehaviour
 	private void GetScoresFromCloud(int Skip)
 	{	
 		
-		// The shared list is cleared before the request, so listeners holding it see it emptied
-		// and then refilled.
+		// The shared list is cleared before the request and again when an answer comes, so
+		// listeners holding it see it emptied and then refilled with that answer's page alone.
 		_scoreRecords.Clear();
 		GamedoniaData.Search("ScoreBoard", "{}",
 								11,
@@ -217,6 +221,7 @@ public class GamedoniaScoreController : MonoBehaviour
 								Skip,
 				  				(success, data) =>
 									{
+										_scoreRecords.Clear();
 										if (success){
 											if (data != null)
 											{

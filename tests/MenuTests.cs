@@ -57,6 +57,8 @@ namespace Tests
 			Run("click UI/Sound/SoundOff", "wait 0.6");
 			Assert.Equal(1, AudioListener.volume);
 			Assert.True(Active("UI/Sound/SoundOn"));
+			Run("click UI/Sound/SoundOn", "frames 3", "click UI/Sound/SoundOff", "wait 0.6");
+			Assert.False(AudioListener.pause);
 
 			Run("click UI/Play", "frames 5");
 			Assert.Equal("MainMenu", music.clip.name);
@@ -65,6 +67,12 @@ namespace Tests
 			Assert.Equal("Gameplay", music.clip.name);
 			Assert.Equal(1, music.volume);
 			Assert.True(music.isPlaying);
+			EMSoundServer.SINGLETON.PauseBGMusic();
+			Run("frames 3");
+			EMSoundServer.SINGLETON.PlayBGMusic(true);
+			Run("wait 0.6");
+			Assert.True(music.isPlaying);
+			Assert.Equal(1, music.volume);
 
 			EMSoundServer.SINGLETON.StopBGMusic(0.5f);
 			Run("wait 0.6");

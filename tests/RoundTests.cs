@@ -29,6 +29,8 @@ namespace Tests
 		public void AThrownCubeHealsItsOwnColourAndHurtsAnother()
 		{
 			StartQuietRound();
+			CubesInput.SINGLETON.enabled = false;
+			CubesInput.SINGLETON.enabled = true;
 			float right = Life(SideType.Right);
 			Throw(Drop(CubeTypes.YellowCube), SideType.Right);
 			Assert.True(Life(SideType.Right) > right);
@@ -143,9 +145,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NewBossesAvoidTheLastDeadAndTheLivingColoursAndGreenOnEasy()
+		public void NewBossesAvoidTheLastDeadAndTheLivingColoursAndGreenOnEasyAndComeInWhole()
 		{
 			StartQuietRound();
+			Throw(Drop(CubeTypes.RedCube), SideType.Left);
 			for (int i = 0; i < 6; i++)
 			{
 				SideType side = (SideType)(i % 2), other = (SideType)(1 - i % 2);
@@ -153,6 +156,7 @@ namespace Tests
 				BossController.SINGLETON.KillAndSpawnNewBoss(side);
 				Run("wait 1.5");
 				Assert.DoesNotContain(BossOn(side).Type, new[] { dead, BossOn(other).Type, CubeTypes.GreenCube });
+				Assert.InRange(Life(side), 0.95f, 1f);
 			}
 		}
 

@@ -24,6 +24,13 @@ namespace Tests
 				.Select(i => string.Join(" ", new[] { "Position", "Name", "Score" }.Select(f => Text("HighScoresManager/Row" + i + "/" + f)))).ToArray();
 		}
 
+		/// <summary>The window's time-out check disabled and enabled again while the window stays open.</summary>
+		static void Toggle(Behaviour check)
+		{
+			check.enabled = false;
+			check.enabled = true;
+		}
+
 		static Color RowColour(int row) { return GameObject.Find("HighScoresManager/Row" + row + "/Name").GetComponent<UILabel>().color; }
 
 		[Fact]
@@ -89,15 +96,29 @@ namespace Tests
 			Assert.Equal(new[] { "Ann 200" }, Board().Select(e => e["UserSpecificName"] + " " + e["UserSpecificScore"]));
 
 			EndRound(300);
-			Run("click GameOverWindow/Submit", "online off", "wait 1");
+			Run("click GameOverWindow/Submit", "online off", "wait 0.15", "online on", "wait 1");
 			Assert.True(Active("GameOverWindow/ErrorWindow"));
 			Assert.Equal(200, (int)Board().Single()["UserSpecificScore"]);
 
 			Gamedonia.INSTANCE.ResponseDelay = 20;
-			Run("online on", "click GameOverWindow/ErrorWindow/Close", "click GameOverWindow/Submit", "wait 14.5");
+			Run("click GameOverWindow/ErrorWindow/Close", "click GameOverWindow/Submit", "wait 2");
+			Toggle(GameObject.Find("GameOverWindow/LoadingWindow").GetComponent<GameOverLoadingWindowController>());
+			Run("wait 14.5");
 			Assert.True(Active("GameOverWindow/LoadingWindow"));
 			Run("wait 0.6");
 			Assert.True(Active("GameOverWindow/ErrorWindow"));
+
+			string server = Path.Combine(Data, "server.json");
+			JObject store = JObject.Parse(File.ReadAllText(server));
+			JObject twin = (JObject)store["ScoreBoard"][0].DeepClone();
+			twin["_id"] = "twin";
+			twin["UserSpecificScore"] = 50;
+			((JArray)store["ScoreBoard"]).Add(twin);
+			File.WriteAllText(server, store.ToString());
+			Scenes.Start(Data, "device-1");
+			EndRound(400);
+			Submit("Ann");
+			Assert.Equal(new[] { 400, 50 }, Board().Select(e => (int)e["UserSpecificScore"]));
 		}
 
 		[Fact]
@@ -128,7 +149,9 @@ namespace Tests
 		{
 			Run("click UI/HighScores", "wait 1");
 			Gamedonia.INSTANCE.ResponseDelay = 20;
-			Run("click HighScoresManager/TopTen", "wait 14.5");
+			Run("click HighScoresManager/TopTen", "wait 2");
+			Toggle(GameObject.Find("HighScoresManager/LoadingWindow").GetComponent<ScoreBoardsLoadingWindowController>());
+			Run("wait 14.5");
 			Assert.False(Active("HighScoresManager/ErrorWindow"));
 			Run("wait 0.6");
 			Assert.True(Active("HighScoresManager/ErrorWindow"));

@@ -89,8 +89,8 @@ public class Boss : MonoBehaviour
 		_invincibleTime                                 = 0;
 		
 		Vector3 aux                                     = transform.localScale;
-		// Side 0 faces normally, the other side is mirrored on x; Die restores x to 1.
-		aux.x                                           = (int)side == 0 ? 1 : -1;
+		// The left side faces normally, the right side is mirrored on x; Die restores x to 1.
+		aux.x                                           = side == SideType.Left ? 1 : -1;
 		transform.localScale                            = aux;
 		
 		SetAnimation(CorrectAnimation, false);
@@ -116,9 +116,9 @@ public class Boss : MonoBehaviour
 			
 			if (ComboType == Type)
 			{
-				// On difficulty above 0 a matching combo replaces the boss; on level 0 it only
-				// plays the correct animation.
-				if ((int)LevelManager.SINGLETON.DifficultyLevel > 0)
+				// Above Easy a matching combo replaces the boss; on Easy it only plays the correct
+				// animation.
+				if (LevelManager.SINGLETON.DifficultyLevel > GameplayInfo.DifficultyLevel.Easy)
 				{
 					StopInvincibleFX();
 					BossController.SINGLETON.KillAndSpawnNewBoss(_side);
@@ -158,7 +158,7 @@ public class Boss : MonoBehaviour
 			LevelManager.SINGLETON.ShowScoreMessage(30, (ComboConstants.Rewards[(int)type]).ToString(), 4, 100.0f, 1.0f, _side);
 			LevelManager.SINGLETON.PlayerScore                                                              += ComboConstants.Rewards[(int)type];
 		}
-		else if ((int)type >= (int)CubeTypes.YellowCube && (int)type <= (int)CubeTypes.GreenCube)
+		else if (type >= CubeTypes.YellowCube && type <= CubeTypes.GreenCube)
 		{
 			if (_invincibleTime > 0.0f)
 			{
@@ -187,9 +187,9 @@ public class Boss : MonoBehaviour
 			_fxPlayer.Play(CorrectFX);
 			LevelManager.SINGLETON.ShowScoreMessage(30, (ComboConstants.Rewards[(int)type]).ToString(), 4, 100.0f, 1.0f, _side);
 			LevelManager.SINGLETON.PlayerScore                                                              += ComboConstants.Rewards[(int)type];
-			// Gems are assumed to start at enum value 5, so the first gem reads entry 0 of
-			// Invencibilities; invincibility stacks across gems.
-			_invincibleTime                                                                                 += ComboConstants.Invencibilities[(int)type - 5];
+			// Gems start at BronzeCube, so the first gem reads entry 0 of Invencibilities;
+			// invincibility stacks across gems.
+			_invincibleTime                                                                                 += ComboConstants.Invencibilities[type - CubeTypes.BronzeCube];
 			
 			_invincibleFXPlayer.Play();
 		}

@@ -10,7 +10,7 @@ public class EMInputPCMac : EMInput {
 		_contacts = new List<MouseContact>();
 		// One reusable contact per mouse button 0 to 2; the button index is the contact ID.
 		_auxContacts = new MouseContact[3];
-		for (_auxInt = 0; _auxInt < 3; _auxInt++) {
+		for (_auxInt = 0; _auxInt < _auxContacts.Length; _auxInt++) {
 			_auxContacts[_auxInt] = new MouseContact(_auxInt, Vector2.zero);
 		}
 	}

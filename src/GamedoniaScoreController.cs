@@ -123,7 +123,7 @@ public class GamedoniaScoreController : MonoBehaviour
 											Dictionary<string, object>	tempDict	= null;
 											tempDict		= (Dictionary<string, object>)data[0];
 											
-											string	tempUserName	= (string)tempDict["UserSpecificName"].ToString();
+											string	tempUserName	= tempDict["UserSpecificName"].ToString();
 											int		tempUserScore; int.TryParse(tempDict["UserSpecificScore"].ToString(), out tempUserScore);
 											
 											// Only a strictly higher score replaces the stored

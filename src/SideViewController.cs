@@ -125,7 +125,7 @@ public class SideViewController : MonoBehaviour
         transform.position = _spawnPos[(int)side];
         // Moves the boss a further 6 units outward and 0.6 up from the spawn point it was pooled
         // at.
-        boss.transform.parent.position += (((int)side == 0 ? Vector3.left : Vector3.right) * 6);
+        boss.transform.parent.position += ((side == Constants.SideType.Left ? Vector3.left : Vector3.right) * 6);
         boss.transform.parent.position += Vector3.up * 0.6f;
         boss.Init(side);
 
@@ -145,7 +145,7 @@ public class SideViewController : MonoBehaviour
 
         // Left moves right and right moves left, toward _inScenePos; the slide-out uses the
         // opposite.
-        _animDirection = (int)(Side) == 0 ? Vector3.right : Vector3.left;
+        _animDirection = Side == Constants.SideType.Left ? Vector3.right : Vector3.left;
 
         _destinyPosition = _inScenePos[(int)(Side)];
 
@@ -155,7 +155,7 @@ public class SideViewController : MonoBehaviour
     public void LaunchOutAnimation(Boss boss)
     {
         _inTypeAnimation = false;
-        _animDirection = ((int)Side) == 0 ? Vector3.left : Vector3.right;
+        _animDirection = Side == Constants.SideType.Left ? Vector3.left : Vector3.right;
         _destinyPosition = _spawnPos[(int)Side];
         _fxPlayer.Play();
 

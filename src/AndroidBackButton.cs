@@ -10,9 +10,9 @@ public class AndroidBackButton : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			String sn = Application.loadedLevelName;
+			String sceneName = Application.loadedLevelName;
 			// On "Test1" back toggles pause; any other scene besides MainMenu returns to MainMenu.
-			switch (sn)
+			switch (sceneName)
 			{
 				case "MainMenu":
 					MainMenuSceneLogic mainMenuSceneLogic = GameObject.Find("MainMenuSceneLogic").GetComponent<MainMenuSceneLogic>();

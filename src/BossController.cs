@@ -124,7 +124,7 @@ public class BossController : MonoBehaviour
     private string GetRandomBossType()
     {
         Constants.CubeTypes retVal = Constants.CubeTypes.None;
-        bool doneLoop = false;
+        bool avoided = false;
         List<Constants.CubeTypes> avoidedCubes = new List<Constants.CubeTypes>();
         avoidedCubes.Add(_lastBossDieType);
 
@@ -145,12 +145,11 @@ public class BossController : MonoBehaviour
             // Only the first four enum values are drawn; the loop repeats until one is not in the
             // avoided list.
             retVal = (Constants.CubeTypes)Random.Range(0, 4);
-            doneLoop = false;
+            avoided = false;
 
-            // doneLoop is true on a match, so here it means "retry", not "finished".
-            for (int i = 0; i < avoidedCubes.Count && !doneLoop; i++)
-                doneLoop = retVal == avoidedCubes[i];
-        } while (doneLoop);
+            for (int i = 0; i < avoidedCubes.Count && !avoided; i++)
+                avoided = retVal == avoidedCubes[i];
+        } while (avoided);
 
         avoidedCubes.Clear();
         avoidedCubes = null;

@@ -139,7 +139,7 @@ public class EMSoundServer : MonoBehaviour {
 		time = time + startTime;
 		
 		float vol = _source.volume;
-		float iterator = 0;
+		float progress = 0;
 		
 		do {
 			// Starts or resumes the source on each step so a fade-in is audible, also after an
@@ -147,8 +147,8 @@ public class EMSoundServer : MonoBehaviour {
 			if (!_source.isPlaying) {
 				_source.Play();
 			}
-			iterator = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup - startTime)/(time - startTime));			
-			_source.volume = vol + (volume - vol) * iterator;
+			progress = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup - startTime)/(time - startTime));			
+			_source.volume = vol + (volume - vol) * progress;
 			yield return null;
 		} while (Time.realtimeSinceStartup < time);    
 		
@@ -171,14 +171,14 @@ public class EMSoundServer : MonoBehaviour {
 		time = time + startTime;
 		
 		float vol = AudioListener.volume;
-		float iterator = 0;
+		float progress = 0;
 
 		do {
 			// Unpauses on each step so a fade up from mute is heard, also after an older mute
 			// fade that ended meanwhile paused the listener.
 			AudioListener.pause = false;
-			iterator = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup-startTime)/(time - startTime));	
-			AudioListener.volume = vol + (volume - vol) * iterator;
+			progress = (time - startTime) == 0 ? 1 : ((Time.realtimeSinceStartup-startTime)/(time - startTime));	
+			AudioListener.volume = vol + (volume - vol) * progress;
 			yield return null;
 		} while (Time.realtimeSinceStartup < time);    
 		

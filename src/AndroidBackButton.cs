@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class AndroidBackButton : MonoBehaviour 
 {
-	private static Dictionary<String,int> bt;
-
 	private void Update () 
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))

@@ -9,8 +9,6 @@ public class GameOverLoadingWindowController : MonoBehaviour
 	private	int							_check;		// The newest check; an older one ends once a newer one starts.
 	private	GameOverGUIController		_gameOverGUIController;
 	
-	public GameOverLoadingWindowController() {}
-
 	/// <summary>
 	/// Needs an object named "GameOverWindow" carrying GameOverGUIController in the scene.
 	/// </summary>

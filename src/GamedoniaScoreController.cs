@@ -120,8 +120,7 @@ public class GamedoniaScoreController : MonoBehaviour
 										}
 										else if ((data != null) && (data.Count > 0))
 										{	//el usuario ya tiene entidad
-											Dictionary<string, object>	tempDict	= null;
-											tempDict		= (Dictionary<string, object>)data[0];
+											Dictionary<string, object>	tempDict	= (Dictionary<string, object>)data[0];
 											
 											string	tempUserName	= tempDict["UserSpecificName"].ToString();
 											int		tempUserScore; int.TryParse(tempDict["UserSpecificScore"].ToString(), out tempUserScore);

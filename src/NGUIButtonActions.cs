@@ -13,10 +13,6 @@ public class NGUIButtonActions : MonoBehaviour
 	public	GameObject		AuxGameObject;
 	public	GameObject		AuxGameObject2;
 
-	public NGUIButtonActions()
-	{
-	}
-
 	/// <summary>
 	/// AuxString names the scene and AuxBool is passed straight through to the scene server.
 	/// </summary>
